@@ -1,0 +1,74 @@
+using EntityStates;
+using RoR2;
+using RoR2.Projectile;
+using UnityEngine;
+
+namespace Chip.EntityStates
+{
+    public class HelState : BaseSkillState
+
+    {
+        public float baseDuration = 1f;
+        private float duration;
+        public GameObject projectile = Resources.Load<GameObject>("prefabs/projectiles/BellBall");
+        public GameObject boomfab = Resources.Load<GameObject>("prefabs/effects/muzzleflashes/TreebotShockwaveEffect");
+
+        public override void OnEnter()
+
+        {
+            base.OnEnter();
+            // At 2.0 attack speed the state lasts 0.5 s.
+            duration = baseDuration / attackSpeedStat;
+            Util.PlaySound("", gameObject);
+            var ray = GetAimRay();
+            var heightDelta = ray.origin;
+            var distance3 = heightDelta.magnitude;
+            var vector3 = (heightDelta / distance3);
+            var num = 1f;
+
+
+
+            var characterBody = healthComponent.body;
+            if (characterBody.characterMotor) num = characterBody.characterMotor.mass;
+            var num2 = EntityStates.Treebot.Weapon.FireSonicBoom.shoveSuitabilityCurve.Evaluate(num);
+            // Stats are refreshed so the acceleration read below reflects the body's current
+            // state.
+            characterBody.RecalculateStats();
+            var acceleration3 = characterBody.acceleration;
+            var vector4 = (vector3);
+            var num3 = Trajectory.CalculateInitialYSpeedForHeight(Mathf.Abs(10f - distance3), -acceleration3) *
+                       Mathf.Sign(10f - distance3);
+            vector4 *= num3;
+            vector4.y = 0.02f;
+            // Knockback applies only on the authority and only for a body with a motor.
+            if (isAuthority && characterBody && characterBody.characterMotor)
+            {
+                var num4 = characterBody.characterMotor.isGrounded ? 10f : 10f;
+                var mass = characterBody.characterMotor ? characterBody.characterMotor.mass : 1f;
+                var acceleration = characterBody.acceleration;
+                // This is the vertical speed needed to rise 10 units against the body's
+                // acceleration. It is multiplied by mass and applied opposite the aim, so the user
+                // is shoved backward.
+                var force = Trajectory.CalculateInitialYSpeedForHeight(num4, -acceleration);
+                characterBody.characterMotor.ApplyForce(-force * mass * ray.direction);
+            }
+            // Seven times body damage with a force of 5000.
+            ProjectileManager.instance.FireProjectile(projectile, ray.origin, Util.QuaternionSafeLookRotation(ray.direction), gameObject, characterBody.damage * 7f, 5000f, RollCrit());
+        }
+
+        public override void OnExit()
+        {
+            base.OnExit();
+        }
+        public override void FixedUpdate()
+        {
+            base.FixedUpdate();
+            if (fixedAge >= duration && isAuthority) outer.SetNextStateToMain();
+        }
+
+        public override InterruptPriority GetMinimumInterruptPriority()
+        {
+            return InterruptPriority.Skill;
+        }
+    }
+}
