@@ -545,6 +545,9 @@ namespace Chip
                     viewableNode = new ViewablesCatalog.Node(NukeDef.skillNameToken, false, null)
                 };
 
+                // The families are all filled by now, and Awake runs once, so the beetle skills and
+                // drivers are set up here.
+                PureFun();
             }
             // This rebuilds the plain beetle's four slots with one skill each, taken from this
             // survivor's families. It then adds AI drivers to the beetle master, so AI beetles use

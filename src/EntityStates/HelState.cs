@@ -30,7 +30,7 @@ namespace Chip.EntityStates
 
             var characterBody = healthComponent.body;
             if (characterBody.characterMotor) num = characterBody.characterMotor.mass;
-            var num2 = EntityStates.Treebot.Weapon.FireSonicBoom.shoveSuitabilityCurve.Evaluate(num);
+            var num2 = global::EntityStates.Treebot.Weapon.FireSonicBoom.shoveSuitabilityCurve.Evaluate(num);
             // Stats are refreshed so the acceleration read below reflects the body's current
             // state.
             characterBody.RecalculateStats();
