@@ -30,14 +30,18 @@ public static class Host
     }
 
     /// <summary>
+    /// The body's four skill slots, primary to special.
+    /// </summary>
+    public static GenericSkill[] Slots(GameObject body)
+    {
+        var locator = body.GetComponent<SkillLocator>();
+        return new[] { locator.primary, locator.secondary, locator.utility, locator.special };
+    }
+
+    /// <summary>
     /// Every variant of the loadout, slot by slot.
     /// </summary>
-    public static SkillDef[] Skills()
-    {
-        var locator = chipPrefab.GetComponent<SkillLocator>();
-        return new[] { locator.primary, locator.secondary, locator.utility, locator.special }
-            .SelectMany(slot => slot.skillFamily.variants).Select(variant => variant.skillDef).ToArray();
-    }
+    public static SkillDef[] Skills() => Slots(chipPrefab).SelectMany(slot => slot.skillFamily.variants).Select(variant => variant.skillDef).ToArray();
 
     /// <summary>
     /// A new stage: the old bodies are gone and the records cleared. Chip stands at the origin

@@ -17,8 +17,7 @@ Console.WriteLine($"{Language.GetString(prefab.baseNameToken)} (body {prefab.nam
 Console.WriteLine($"  level 1: health {chip.maxHealth}, regen {chip.regen}, damage {chip.damage}, attack speed {chip.attackSpeed}, crit {chip.crit}%, armor {chip.armor}, move speed {chip.moveSpeed}");
 Console.WriteLine($"  portrait {prefab.portraitIcon.width}x{prefab.portraitIcon.height}; sound banks: {string.Join(", ", SoundBanks.banks.Select(b => $"id {b.Key}, {b.Value.Length} bytes"))}");
 
-var locator = Host.chipPrefab.GetComponent<SkillLocator>();
-foreach (var (slot, skill) in new[] { ("primary", locator.primary), ("secondary", locator.secondary), ("utility", locator.utility), ("special", locator.special) })
+foreach (var (slot, skill) in Enum.GetValues<SkillSlot>().Zip(Host.Slots(Host.chipPrefab)))
 {
     Console.WriteLine(slot + ":");
     foreach (var def in skill.skillFamily.variants.Select(v => v.skillDef))
@@ -54,14 +53,14 @@ foreach (var name in args.Length > 0 ? args : skills.Select(s => s.skillName).To
     foreach (var master in MasterSummon.summoned)
     {
         var body = master.GetBody();
-        var slots = body.GetComponent<SkillLocator>();
         var items = Enum.GetValues<ItemIndex>().Where(i => body.inventory.GetItemCount(i) > 0).Select(i => $"{i} x{body.inventory.GetItemCount(i)}");
         Console.WriteLine($"  summoned {body.name}: team {body.GetComponent<TeamComponent>().teamIndex}, offset {body.transform.position - chip.transform.position}, equipment {body.inventory.currentEquipmentIndex}, base max health {body.baseMaxHealth}, armor {body.baseArmor}, items [{string.Join(", ", items)}]");
-        Console.WriteLine($"    skills: {string.Join(", ", new[] { slots.primary, slots.secondary, slots.utility, slots.special }.Select(s => Language.GetString(s.skillFamily.variants[0].skillDef.skillNameToken)))}");
+        Console.WriteLine($"    skills: {string.Join(", ", Host.Slots(body.gameObject).Select(s => Language.GetString(s.skillFamily.variants[0].skillDef.skillNameToken)))}");
         Console.WriteLine($"    AI drivers: {string.Join(", ", master.gameObject.GetComponents<AISkillDriver>().Select(d => $"{d.customName ?? "(unnamed)"} ({d.skillSlot}: {d.requiredSkill.skillName})"))}");
     }
+    var health = chip.GetComponent<HealthComponent>();
     if (MasterSummon.summoned.Count > 0)
-        Console.WriteLine($"  Chip's barrier {chip.GetComponent<HealthComponent>().barrier} of full combined health {chip.GetComponent<HealthComponent>().fullCombinedHealth}, shield {chip.GetComponent<HealthComponent>().shield}");
+        Console.WriteLine($"  Chip's barrier {health.barrier} of full combined health {health.fullCombinedHealth}, shield {health.shield}");
     if (Util.sounds.Count > 0)
         Console.WriteLine($"  sounds: {string.Join(", ", Util.sounds.GroupBy(s => s).Select(g => g.Count() > 1 ? $"{g.Key} x{g.Count()}" : g.Key))}");
 }

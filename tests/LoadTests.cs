@@ -20,12 +20,14 @@ public class LoadTests : PluginTest
     [Fact]
     public void The_loadout_holds_every_variant_in_order_with_its_text_and_icon()
     {
-        var locator = Host.chipPrefab.GetComponent<SkillLocator>();
-        string[] Names(GenericSkill slot) => slot.skillFamily.variants.Select(v => Language.GetString(v.skillDef.skillNameToken)).ToArray();
-        Assert.Equal(new[] { "Headbutt", "Headgun" }, Names(locator.primary));
-        Assert.Equal(new[] { "Burst-Fire Rockets", "Vulcan", "He Be Zoomin'" }, Names(locator.secondary));
-        Assert.Equal(new[] { "Slam Dunk", "Chip's Big Ball" }, Names(locator.utility));
-        Assert.Equal(new[] { "United We Stand", "Annihilation" }, Names(locator.special));
+        var slots = Host.Slots(Host.chipPrefab).Select(slot => slot.skillFamily.variants.Select(v => Language.GetString(v.skillDef.skillNameToken)));
+        Assert.Equal(new[]
+        {
+            new[] { "Headbutt", "Headgun" },
+            new[] { "Burst-Fire Rockets", "Vulcan", "He Be Zoomin'" },
+            new[] { "Slam Dunk", "Chip's Big Ball" },
+            new[] { "United We Stand", "Annihilation" }
+        }, slots);
         Assert.All(Host.Skills(), skill =>
         {
             Assert.NotEqual(skill.skillNameToken, Language.GetString(skill.skillNameToken));

@@ -11,11 +11,7 @@ public class UnitedTests : PluginTest
 {
     private static readonly CharacterBody beetle = Resources.Load<GameObject>("prefabs/characterbodies/BeetleBody").GetComponent<CharacterBody>();
 
-    private static string[] SkillNames(GameObject body)
-    {
-        var slots = body.GetComponent<SkillLocator>();
-        return new[] { slots.primary, slots.secondary, slots.utility, slots.special }.Select(s => s.skillFamily.variants.Single().skillDef.skillName).ToArray();
-    }
+    private static string[] SkillNames(GameObject body) => Host.Slots(body).Select(s => s.skillFamily.variants.Single().skillDef.skillName).ToArray();
 
     [Fact]
     public void United_summons_3_player_beetles_and_gives_Chip_a_full_barrier()
