@@ -446,6 +446,9 @@ namespace RoR2
     {
         public static readonly List<CharacterMaster> summoned = new List<CharacterMaster>();
 
+        // The most summons that a team holds at once.
+        public const int teamMemberLimit = 20;
+
         public GameObject masterPrefab, summonerBodyObject;
         public Vector3 position;
         public Quaternion rotation;
@@ -453,10 +456,13 @@ namespace RoR2
         public TeamIndex? teamIndexOverride;
 
         /// <summary>
-        /// Copies the master and spawns a copy of its body on the team and position given.
+        /// Copies the master and spawns a copy of its body on the team and position given. Returns
+        /// null when the team is full, unless the summon ignores the limit.
         /// </summary>
         public CharacterMaster Perform()
         {
+            var teamIndex = teamIndexOverride ?? masterPrefab.GetComponent<CharacterMaster>().teamIndex;
+            if (!ignoreTeamMemberLimit && summoned.Count(m => m.teamIndex == teamIndex) >= teamMemberLimit) return null;
             var master = UnityEngine.Object.Instantiate(masterPrefab).GetComponent<CharacterMaster>();
             if (teamIndexOverride.HasValue) master.teamIndex = teamIndexOverride.Value;
             master.SpawnBody(position, rotation);

@@ -374,4 +374,10 @@ namespace UnityEngine.Networking
     public class NetworkBehaviour : MonoBehaviour
     {
     }
+
+    // The stand-in is the host, so it is always the server.
+    public static class NetworkServer
+    {
+        public static bool active => true;
+    }
 }

@@ -31,6 +31,14 @@ public class UnitedTests : PluginTest
     }
 
     [Fact]
+    public void United_summons_no_more_once_the_player_team_is_full()
+    {
+        var chip = Cast("United");
+        for (var i = 0; i < 6; i++) Host.Cast(chip, Host.Skills().Single(s => s.skillName == "United"));
+        Assert.Equal(MasterSummon.teamMemberLimit, MasterSummon.summoned.Count);
+    }
+
+    [Fact]
     public void Allies_inherit_Chips_items_only_when_the_setting_is_on()
     {
         var cfg = File.ReadAllText(Path.Combine(Paths.ConfigPath, "com.TorvoNo.ChiptheBeetle.cfg"));

@@ -52,8 +52,8 @@ namespace Chip.EntityStates
                 var force = Trajectory.CalculateInitialYSpeedForHeight(num4, -acceleration);
                 characterBody.characterMotor.ApplyForce(-force * mass * ray.direction);
             }
-            // Seven times body damage with a force of 5000.
-            ProjectileManager.instance.FireProjectile(projectile, ray.origin, Util.QuaternionSafeLookRotation(ray.direction), gameObject, characterBody.damage * 7f, 5000f, RollCrit());
+            // Fired on the authority alone, at seven times body damage with a force of 5000.
+            if (isAuthority) ProjectileManager.instance.FireProjectile(projectile, ray.origin, Util.QuaternionSafeLookRotation(ray.direction), gameObject, characterBody.damage * 7f, 5000f, RollCrit());
         }
 
         public override void OnExit()

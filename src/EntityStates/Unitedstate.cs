@@ -1,5 +1,6 @@
 using EntityStates;
 using RoR2;
+using UnityEngine.Networking;
 
 namespace Chip.EntityStates
 {
@@ -16,10 +17,11 @@ namespace Chip.EntityStates
             duration = baseDuration / attackSpeedStat;
             var aimRay = GetAimRay();
             Util.PlaySound("Roar", gameObject);
-            if (isAuthority)
+            // Summons, barrier and shield are the server's to give, so they happen there.
+            if (NetworkServer.active)
             {
-                // Three beetles spawn, each offset by up to 10 units on x and z from the caster,
-                // on the player team.
+                // Three beetles spawn while the team has room, each offset by up to 10 units on x and
+                // z from the caster, on the player team.
                 for (var i = 0; i < 3; i++)
                 {
                     var master = new MasterSummon
@@ -31,6 +33,7 @@ namespace Chip.EntityStates
                         ignoreTeamMemberLimit = false,
                         teamIndexOverride = TeamIndex.Player
                     }.Perform();
+                    if (!master) continue;
                     master.GetBody().inventory.SetEquipmentIndex(EquipmentIndex.Blackhole);
                     master.GetBody().baseMaxHealth *= 2.5f;
                     master.GetBody().baseArmor = 30;
@@ -42,8 +45,7 @@ namespace Chip.EntityStates
                     }
                 }
 
-                // The barrier equals full combined health. Both this and the shield refill happen
-                // only on the authority.
+                // The barrier equals full combined health.
                 healthComponent.AddBarrier(healthComponent.fullCombinedHealth);
                 healthComponent.RechargeShieldFull();
             }
