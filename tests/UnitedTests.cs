@@ -34,7 +34,8 @@ public class UnitedTests : PluginTest
     public void United_summons_no_more_once_the_player_team_is_full()
     {
         var chip = Cast("United");
-        for (var i = 0; i < 6; i++) Host.Cast(chip, Host.Skills().Single(s => s.skillName == "United"));
+        var united = Host.Skills().Single(s => s.skillName == "United");
+        for (var i = 0; i < 6; i++) Host.Cast(chip, united);
         Assert.Equal(MasterSummon.teamMemberLimit, MasterSummon.summoned.Count);
     }
 
