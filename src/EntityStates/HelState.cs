@@ -21,35 +21,35 @@ namespace Chip.EntityStates
             duration = baseDuration / attackSpeedStat;
             Util.PlaySound("", gameObject);
             var ray = GetAimRay();
-            var heightDelta = ray.origin;
-            var distance3 = heightDelta.magnitude;
-            var vector3 = (heightDelta / distance3);
-            var num = 1f;
+            var aimOrigin = ray.origin;
+            var originDistance = aimOrigin.magnitude;
+            var originDirection = aimOrigin / originDistance;
+            var bodyMass = 1f;
 
 
 
             var characterBody = healthComponent.body;
-            if (characterBody.characterMotor) num = characterBody.characterMotor.mass;
-            var num2 = global::EntityStates.Treebot.Weapon.FireSonicBoom.shoveSuitabilityCurve.Evaluate(num);
+            if (characterBody.characterMotor) bodyMass = characterBody.characterMotor.mass;
+            var shoveSuitability = global::EntityStates.Treebot.Weapon.FireSonicBoom.shoveSuitabilityCurve.Evaluate(bodyMass);
             // Stats are refreshed so the acceleration read below reflects the body's current
             // state.
             characterBody.RecalculateStats();
-            var acceleration3 = characterBody.acceleration;
-            var vector4 = (vector3);
-            var num3 = Trajectory.CalculateInitialYSpeedForHeight(Mathf.Abs(10f - distance3), -acceleration3) *
-                       Mathf.Sign(10f - distance3);
-            vector4 *= num3;
-            vector4.y = 0.02f;
+            var bodyAcceleration = characterBody.acceleration;
+            var launchVelocity = originDirection;
+            var ySpeed = Trajectory.CalculateInitialYSpeedForHeight(Mathf.Abs(10f - originDistance), -bodyAcceleration) *
+                       Mathf.Sign(10f - originDistance);
+            launchVelocity *= ySpeed;
+            launchVelocity.y = 0.02f;
             // Knockback applies only on the authority and only for a body with a motor.
             if (isAuthority && characterBody && characterBody.characterMotor)
             {
-                var num4 = characterBody.characterMotor.isGrounded ? 10f : 10f;
+                var shoveHeight = characterBody.characterMotor.isGrounded ? 10f : 10f;
                 var mass = characterBody.characterMotor ? characterBody.characterMotor.mass : 1f;
                 var acceleration = characterBody.acceleration;
                 // This is the vertical speed needed to rise 10 units against the body's
                 // acceleration. It is multiplied by mass and applied opposite the aim, so the user
                 // is shoved backward.
-                var force = Trajectory.CalculateInitialYSpeedForHeight(num4, -acceleration);
+                var force = Trajectory.CalculateInitialYSpeedForHeight(shoveHeight, -acceleration);
                 characterBody.characterMotor.ApplyForce(-force * mass * ray.direction);
             }
             // Fired on the authority alone, at seven times body damage with a force of 5000.
