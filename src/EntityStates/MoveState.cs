@@ -45,14 +45,14 @@ namespace Chip.EntityStates
                 // (1,0,0) the normalized vector is about (0.45,0,0.89).
                 aimDirection.y = Mathf.Max(aimDirection.y, minimumY);
                 Vector3 forceVector = aimDirection.normalized * aimVelocity * moveSpeedStat;
-                Vector3 b = Vector3.up * upwardVelocity;
+                Vector3 upwardPush = Vector3.up * upwardVelocity;
                 // Horizontal push is taken from the aim x and z only. With a straight up or down
                 // aim this vector is zero and normalizes to zero, giving no forward push.
-                Vector3 b2 = new Vector3(aimDirection.x, 0f, aimDirection.z).normalized * forwardVelocity;
+                Vector3 forwardPush = new Vector3(aimDirection.x, 0f, aimDirection.z).normalized * forwardVelocity;
                 // Ungrounding first keeps the motor from snapping back to the ground and
                 // discarding the new velocity.
                 characterMotor.Motor.ForceUnground();
-                characterMotor.velocity = forceVector + b + b2;
+                characterMotor.velocity = forceVector + upwardPush + forwardPush;
                 // Crit is rolled once at launch, and both blasts reuse it.
                 this.isCritAuthority = base.RollCrit();
             }
