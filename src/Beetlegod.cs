@@ -55,7 +55,7 @@ namespace Chip
                 Languages.AddToken("BeetleDes", "His name is Chip. He has killed many." + Environment.NewLine);
 
                 //Core
-                SkillLocator component = myCharacter.GetComponent<SkillLocator>();
+                SkillLocator skillLocator = myCharacter.GetComponent<SkillLocator>();
                 foreach (GenericSkill skill in myCharacter.GetComponentsInChildren<GenericSkill>())
                 {
                     // DestroyImmediate is used instead of Destroy so the cloned beetle's old
@@ -68,12 +68,12 @@ namespace Chip
                 // The SkillLocator keeps its own cached array of skills, which still points at the
                 // components destroyed above. Clearing it by reflection removes those stale
                 // references, because the field is not public.
-                Reflection.SetFieldValue<GenericSkill[]>(component, "allSkills", new GenericSkill[]
+                Reflection.SetFieldValue<GenericSkill[]>(skillLocator, "allSkills", new GenericSkill[]
                 {
                 });
 
 
-                component.primary = myCharacter.AddComponent<GenericSkill>();
+                skillLocator.primary = myCharacter.AddComponent<GenericSkill>();
                 var LoadoutSkillFamilyP = ScriptableObject.CreateInstance<SkillFamily>();
                 // Each family starts with exactly one empty slot. Index 0 is filled later, and
                 // every extra choice grows the array by one with Array.Resize before writing the
@@ -84,30 +84,30 @@ namespace Chip
 
                 // The skill family field is private, so it is set by reflection. The family must
                 // be assigned before skillFamily is read further down, where variants[0] is filled
-                // through the component rather than through this local.
-                Reflection.SetFieldValue<SkillFamily>(component.primary, "_skillFamily", LoadoutSkillFamilyP);
+                // through the skill locator rather than through this local.
+                Reflection.SetFieldValue<SkillFamily>(skillLocator.primary, "_skillFamily", LoadoutSkillFamilyP);
 
 
-                component.secondary = myCharacter.AddComponent<GenericSkill>();
+                skillLocator.secondary = myCharacter.AddComponent<GenericSkill>();
                 var LoadoutSkillFamilyM = ScriptableObject.CreateInstance<SkillFamily>();
                 LoadoutSkillFamilyM.variants = new SkillFamily.Variant[1];
                 LoadoutAPI.AddSkillFamily(LoadoutSkillFamilyM);
-                Reflection.SetFieldValue<SkillFamily>(component.secondary, "_skillFamily", LoadoutSkillFamilyM);
+                Reflection.SetFieldValue<SkillFamily>(skillLocator.secondary, "_skillFamily", LoadoutSkillFamilyM);
 
 
-                component.utility = myCharacter.AddComponent<GenericSkill>();
+                skillLocator.utility = myCharacter.AddComponent<GenericSkill>();
                 var LoadoutSkillFamilyU = ScriptableObject.CreateInstance<SkillFamily>();
                 LoadoutSkillFamilyU.variants = new SkillFamily.Variant[1];
                 LoadoutAPI.AddSkillFamily(LoadoutSkillFamilyU);
-                Reflection.SetFieldValue<SkillFamily>(component.utility, "_skillFamily", LoadoutSkillFamilyU);
+                Reflection.SetFieldValue<SkillFamily>(skillLocator.utility, "_skillFamily", LoadoutSkillFamilyU);
 
 
 
-                component.special = myCharacter.AddComponent<GenericSkill>();
+                skillLocator.special = myCharacter.AddComponent<GenericSkill>();
                 var LoadoutSkillFamilyS = ScriptableObject.CreateInstance<SkillFamily>();
                 LoadoutSkillFamilyS.variants = new SkillFamily.Variant[1];
                 LoadoutAPI.AddSkillFamily(LoadoutSkillFamilyS);
-                Reflection.SetFieldValue<SkillFamily>(component.special, "_skillFamily", LoadoutSkillFamilyS);
+                Reflection.SetFieldValue<SkillFamily>(skillLocator.special, "_skillFamily", LoadoutSkillFamilyS);
 
 
                 // The clone is given to the body catalog through this hook each time the catalog
@@ -220,7 +220,7 @@ namespace Chip
                 HeadDef.skillNameToken = "Butt";
                 R2API.LoadoutAPI.AddSkillDef(HeadDef);
 
-                SkillFamily skillFamilyP = component.primary.skillFamily;
+                SkillFamily skillFamilyP = skillLocator.primary.skillFamily;
 
 
             // This first variant is the default pick in the loadout. An empty unlockableName
@@ -304,7 +304,7 @@ namespace Chip
                 RocketDef.skillName = "Rocket";
                 RocketDef.skillNameToken = "Rocket";
                 R2API.LoadoutAPI.AddSkillDef(RocketDef);
-                SkillFamily skillFamilyS = component.secondary.skillFamily;
+                SkillFamily skillFamilyS = skillLocator.secondary.skillFamily;
 
                 skillFamilyS.variants[0] = new SkillFamily.Variant
                 {
@@ -419,7 +419,7 @@ namespace Chip
                 MoveDef.skillNameToken = "Slam";
                 R2API.LoadoutAPI.AddSkillDef(MoveDef);
 
-                SkillFamily skillFamilyU = component.utility.skillFamily;
+                SkillFamily skillFamilyU = skillLocator.utility.skillFamily;
                 skillFamilyU.variants[0] = new SkillFamily.Variant
                 {
                     skillDef = MoveDef,
@@ -496,7 +496,7 @@ namespace Chip
                 CallDef.skillNameToken = "United";
                 R2API.LoadoutAPI.AddSkillDef(CallDef);
 
-                SkillFamily skillFamilyS2 = component.special.skillFamily;
+                SkillFamily skillFamilyS2 = skillLocator.special.skillFamily;
 
                 skillFamilyS2.variants[0] = new SkillFamily.Variant
                 {
@@ -547,33 +547,33 @@ namespace Chip
 
                 // The families are all filled by now, and Awake runs once, so the beetle skills and
                 // drivers are set up here.
-                PureFun();
+                GiveBeetlesChipsSkills();
             }
             // This rebuilds the plain beetle's four slots with one skill each, taken from this
             // survivor's families. It then adds AI drivers to the beetle master, so AI beetles use
             // those skills.
-            private void PureFun()
+            private void GiveBeetlesChipsSkills()
             {
                 // This loads the shared beetle body asset itself, not a clone, so the skills
                 // removed and added here change every body that uses that prefab.
-                GameObject myriot = UnityEngine.Resources.Load<GameObject>("Prefabs/CharacterBodies/BeetleBody");
+                GameObject beetleBody = UnityEngine.Resources.Load<GameObject>("Prefabs/CharacterBodies/BeetleBody");
 
-                foreach (GenericSkill skill in myriot.GetComponentsInChildren<GenericSkill>())
+                foreach (GenericSkill skill in beetleBody.GetComponentsInChildren<GenericSkill>())
                 {
                     UnityEngine.Object.DestroyImmediate(skill);
                 }
 
                 //Core
-                SkillLocator skillLocator = myriot.GetComponent<SkillLocator>();
+                SkillLocator skillLocator = beetleBody.GetComponent<SkillLocator>();
 
                 // The skill defs are taken from the families built in Awake, so this method must
                 // run after Awake has filled them. Otherwise variants[0].skillDef is null, and
                 // reading skillNameToken below throws.
-                var target = this.myCharacter.GetComponentInChildren<SkillLocator>().primary.skillFamily.variants[0].skillDef;
+                var primarySkillDef = this.myCharacter.GetComponentInChildren<SkillLocator>().primary.skillFamily.variants[0].skillDef;
 
                 // Each slot gets a new one-entry family, registered with LoadoutAPI before its
                 // skill def is written into index 0.
-                skillLocator.primary = myriot.AddComponent<GenericSkill>();
+                skillLocator.primary = beetleBody.AddComponent<GenericSkill>();
                 var LoadoutSkillFamilyP = ScriptableObject.CreateInstance<SkillFamily>();
                 LoadoutSkillFamilyP.variants = new SkillFamily.Variant[1];
                 LoadoutAPI.AddSkillFamily(LoadoutSkillFamilyP);
@@ -581,14 +581,14 @@ namespace Chip
                 var skillFamilyP = skillLocator.primary.skillFamily;
                 skillFamilyP.variants[0] = new SkillFamily.Variant
                 {
-                    skillDef = target,
+                    skillDef = primarySkillDef,
                     unlockableName = "",
-                    viewableNode = new ViewablesCatalog.Node(target.skillNameToken, false, null)
+                    viewableNode = new ViewablesCatalog.Node(primarySkillDef.skillNameToken, false, null)
                 };
 
-                var target2 = this.myCharacter.GetComponentInChildren<SkillLocator>().secondary.skillFamily.variants[0].skillDef;
+                var secondarySkillDef = this.myCharacter.GetComponentInChildren<SkillLocator>().secondary.skillFamily.variants[0].skillDef;
 
-                skillLocator.secondary = myriot.AddComponent<GenericSkill>();
+                skillLocator.secondary = beetleBody.AddComponent<GenericSkill>();
                 var LoadoutSkillFamilyS = ScriptableObject.CreateInstance<SkillFamily>();
                 LoadoutSkillFamilyS.variants = new SkillFamily.Variant[1];
                 LoadoutAPI.AddSkillFamily(LoadoutSkillFamilyS);
@@ -596,14 +596,14 @@ namespace Chip
                 var skillFamilyS = skillLocator.secondary.skillFamily;
                 skillFamilyS.variants[0] = new SkillFamily.Variant
                 {
-                    skillDef = target2,
+                    skillDef = secondarySkillDef,
                     unlockableName = "",
-                    viewableNode = new ViewablesCatalog.Node(target2.skillNameToken, false, null)
+                    viewableNode = new ViewablesCatalog.Node(secondarySkillDef.skillNameToken, false, null)
                 };
 
-            var target3 = this.myCharacter.GetComponentInChildren<SkillLocator>().utility.skillFamily.variants[0].skillDef;
+            var utilitySkillDef = this.myCharacter.GetComponentInChildren<SkillLocator>().utility.skillFamily.variants[0].skillDef;
 
-                skillLocator.utility = myriot.AddComponent<GenericSkill>();
+                skillLocator.utility = beetleBody.AddComponent<GenericSkill>();
             var LoadoutSkillFamilyU = ScriptableObject.CreateInstance<SkillFamily>();
             LoadoutSkillFamilyU.variants = new SkillFamily.Variant[1];
                 LoadoutAPI.AddSkillFamily(LoadoutSkillFamilyU);
@@ -611,17 +611,17 @@ namespace Chip
                 var skillFamilyU = skillLocator.utility.skillFamily;
                 skillFamilyU.variants[0] = new SkillFamily.Variant
                 {
-                    skillDef = target3,
+                    skillDef = utilitySkillDef,
                     unlockableName = "",
-                    viewableNode = new ViewablesCatalog.Node(target3.skillNameToken, false, null)
+                    viewableNode = new ViewablesCatalog.Node(utilitySkillDef.skillNameToken, false, null)
                 };
 
                 // This reads variants[1] of the special family, which is the Annihilation skill,
                 // not the ally call at index 0. It depends on that family having been resized to
                 // at least two entries in Awake.
-                var target4 = this.myCharacter.GetComponentInChildren<SkillLocator>().special.skillFamily.variants[1].skillDef;
+                var specialSkillDef = this.myCharacter.GetComponentInChildren<SkillLocator>().special.skillFamily.variants[1].skillDef;
 
-            skillLocator.special = myriot.AddComponent<GenericSkill>();
+            skillLocator.special = beetleBody.AddComponent<GenericSkill>();
                 var LoadoutSkillFamilyS2 = ScriptableObject.CreateInstance<SkillFamily>();
                 LoadoutSkillFamilyS2.variants = new SkillFamily.Variant[1];
                 LoadoutAPI.AddSkillFamily(LoadoutSkillFamilyS2);
@@ -629,9 +629,9 @@ namespace Chip
                 var skillFamilyS2 = skillLocator.special.skillFamily;
                 skillFamilyS2.variants[0] = new SkillFamily.Variant
                 {
-                    skillDef = target4,
+                    skillDef = specialSkillDef,
                     unlockableName = "",
-                    viewableNode = new ViewablesCatalog.Node(target4.skillNameToken, false, null)
+                    viewableNode = new ViewablesCatalog.Node(specialSkillDef.skillNameToken, false, null)
                 };
 
 
@@ -649,7 +649,7 @@ namespace Chip
                 // The driver only fires when the secondary slot holds this exact skill def, since
                 // requiredSkill is compared against the slot's current skill.
                 moreAI.skillSlot = SkillSlot.Secondary;
-                moreAI.requiredSkill = target2;
+                moreAI.requiredSkill = secondarySkillDef;
                 moreAI.requireSkillReady = true;
                 moreAI.requireEquipmentReady = false;
                 moreAI.moveTargetType = RoR2.CharacterAI.AISkillDriver.TargetType.CurrentEnemy;
@@ -679,7 +679,7 @@ namespace Chip
                 var moreAI2 = UnityEngine.Resources.Load<GameObject>("prefabs/charactermasters/BeetleMaster").AddComponent<RoR2.CharacterAI.AISkillDriver>();
 
                 moreAI2.skillSlot = SkillSlot.Utility;
-                moreAI2.requiredSkill = target3;
+                moreAI2.requiredSkill = utilitySkillDef;
                 moreAI2.requireSkillReady = true;
                 moreAI2.requireEquipmentReady = false;
                 moreAI2.moveTargetType = RoR2.CharacterAI.AISkillDriver.TargetType.CurrentEnemy;
@@ -700,7 +700,7 @@ namespace Chip
 
                 var moreAI3 = UnityEngine.Resources.Load<GameObject>("prefabs/charactermasters/BeetleMaster").AddComponent<RoR2.CharacterAI.AISkillDriver>();
                 moreAI3.skillSlot = SkillSlot.Special;
-                moreAI3.requiredSkill = target4;
+                moreAI3.requiredSkill = specialSkillDef;
                 moreAI3.requireSkillReady = true;
                 moreAI3.requireEquipmentReady = false;
                 moreAI3.moveTargetType = RoR2.CharacterAI.AISkillDriver.TargetType.CurrentEnemy;
@@ -725,7 +725,7 @@ namespace Chip
             var moreAI4 = UnityEngine.Resources.Load<GameObject>("prefabs/charactermasters/BeetleMaster").AddComponent<RoR2.CharacterAI.AISkillDriver>();
 
                 moreAI4.skillSlot = SkillSlot.Primary;
-                moreAI4.requiredSkill = target;
+                moreAI4.requiredSkill = primarySkillDef;
                 moreAI4.requireSkillReady = true;
                 moreAI4.requireEquipmentReady = false;
                 moreAI4.moveTargetType = RoR2.CharacterAI.AISkillDriver.TargetType.CurrentEnemy;
