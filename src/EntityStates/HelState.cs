@@ -28,7 +28,6 @@ namespace Chip.EntityStates
 
 
 
-            var characterBody = healthComponent.body;
             if (characterBody.characterMotor) bodyMass = characterBody.characterMotor.mass;
             var shoveSuitability = global::EntityStates.Treebot.Weapon.FireSonicBoom.shoveSuitabilityCurve.Evaluate(bodyMass);
             // Stats are refreshed so the acceleration read below reflects the body's current
