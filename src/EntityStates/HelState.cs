@@ -43,13 +43,11 @@ namespace Chip.EntityStates
             if (isAuthority && characterBody && characterBody.characterMotor)
             {
                 var shoveHeight = characterBody.characterMotor.isGrounded ? 10f : 10f;
-                var mass = characterBody.characterMotor ? characterBody.characterMotor.mass : 1f;
-                var acceleration = characterBody.acceleration;
                 // This is the vertical speed needed to rise 10 units against the body's
                 // acceleration. It is multiplied by mass and applied opposite the aim, so the user
                 // is shoved backward.
-                var force = Trajectory.CalculateInitialYSpeedForHeight(shoveHeight, -acceleration);
-                characterBody.characterMotor.ApplyForce(-force * mass * ray.direction);
+                var force = Trajectory.CalculateInitialYSpeedForHeight(shoveHeight, -bodyAcceleration);
+                characterBody.characterMotor.ApplyForce(-force * bodyMass * ray.direction);
             }
             // Fired on the authority alone, at seven times body damage with a force of 5000.
             if (isAuthority) ProjectileManager.instance.FireProjectile(projectile, ray.origin, Util.QuaternionSafeLookRotation(ray.direction), gameObject, characterBody.damage * 7f, 5000f, RollCrit());
